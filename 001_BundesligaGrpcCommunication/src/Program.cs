@@ -71,7 +71,7 @@ public class BundesligaService
             saison.Spiele.Where(s => s.SpieltagNavigation.Nummer <= request.Spieltagnr),
             vereine.Values.AsQueryable(),
             SpielFokus.Gesamt,
-            HistorienFokus.NurAktuelleSaison);
+            HistorienFokus.Saison);
 
         var spieleQuery = saison.Spiele
             .Where(s => s.SpieltagNavigation.Nummer == request.Spieltagnr)

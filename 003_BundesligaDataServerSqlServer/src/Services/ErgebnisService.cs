@@ -120,7 +120,7 @@ namespace Bundesliga.DataServer.SqlServer.Services
       }
     }
 
-    private void PopulateTabelle (IEnumerable<Spiel> spiele, IQueryable<Verein> vereine, Dictionary<int, Tabellenstand> tabelle, SpielFokus spielFokus, HistorienFokus historienFokus = HistorienFokus.Bundesliga)
+    private void PopulateTabelle (IEnumerable<Spiel> spiele, IQueryable<Verein> vereine, Dictionary<int, Tabellenstand> tabelle, SpielFokus spielFokus, HistorienFokus historienFokus = HistorienFokus.Saison)
     {
       var vereineDict = vereine.ToDictionary (x => x.Id, y => y);
 

@@ -195,10 +195,10 @@ namespace Bundesliga.DataServer.SqlServer.Services
         }
 
         // The first scored match with a season ending in 1995 or earlier switches this row to two
-        // points per win, unless the focus is MisterX. The factor is never reset to three.
-        if (isFirstGame && spiel.SaisonNavigation.EndYear <= 1995 && HistorienFokus != HistorienFokus.MisterX)
+        // points per win, unless the focus is EwigeTabelle. The factor is never reset to three.
+        if (isFirstGame && spiel.SaisonNavigation.EndYear <= 1995 && HistorienFokus != HistorienFokus.EwigeTabelle)
         {
-          _siegPunktFaktor = SiegPunkte.ZweiPunkte;
+          _siegPunktFaktor = SiegPunkte.Faktor2;
           isFirstGame = false;
         }
       }
@@ -216,7 +216,7 @@ namespace Bundesliga.DataServer.SqlServer.Services
     /// <summary>
     /// Read by GetPunkte each time, so points follow the factor in place when they are read.
     /// </summary>
-    private SiegPunkte _siegPunktFaktor = SiegPunkte.DreiPunkte;
+    private SiegPunkte _siegPunktFaktor = SiegPunkte.Faktor3;
 
     private int GetPunkte(int siege, int remis)
     {
