@@ -20,6 +20,12 @@ namespace Bundesliga.DataServer.SqlServer
     public virtual DbSet<Spieltag> Spieltag { get; set; }
     public virtual DbSet<Verein> Verein { get; set; }
 
+    protected override void OnConfiguring (DbContextOptionsBuilder optionsBuilder)
+    {
+      // The virtual navigations of the model are loaded on first access.
+      optionsBuilder.UseLazyLoadingProxies();
+    }
+
     protected override void OnModelCreating (ModelBuilder modelBuilder)
     {
       // Collation is case- and accent-insensitive, so text comparisons in queries ignore case.

@@ -46,18 +46,18 @@ namespace Bundesliga.DataServer.SqlServer.Services
     }
 
     /// <summary>
-    /// Each club in tabelle must appear exactly once in tabelleZuvor, or Single throws. A club that
-    /// shared a rank before has an empty Rang, which int.Parse rejects. Example: now 3rd, before
-    /// "5." gives 2, a climb of two places.
+    /// Each club in tabelle must appear exactly once in tabelleZuvor, or Single throws. The previous
+    /// rank is the club's position in tabelleZuvor, so a shared rank with an empty Rang counts too.
+    /// Example: now 3rd, before 5th gives 2, a climb of two places.
     /// </summary>
     public void CalculateRankDiff (IEnumerable<Tabellenstand> tabelle, IEnumerable<Tabellenstand> tabelleZuvor)
     {
       for (int i = 0; i < tabelle.Count(); i++)
       {
         var verein = tabelle.ElementAt(i).Verein;
-        var rangZuVor = tabelleZuvor.Single (v => v.Verein.Id == verein.Id).Rang;
+        var rangZuVor = tabelleZuvor.Select ((v, index) => new { v.Verein.Id, Rang = index + 1 }).Single (v => v.Id == verein.Id).Rang;
 
-        int rangDiff = (-1 * ((i + 1) - int.Parse (rangZuVor.Replace (".", string.Empty))));
+        int rangDiff = (-1 * ((i + 1) - rangZuVor));
         
         // A zero change leaves PlatzierungsDifferenz untouched, so it stays null unless set
         // earlier.

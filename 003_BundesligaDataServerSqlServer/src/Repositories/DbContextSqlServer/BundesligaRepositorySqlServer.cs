@@ -177,8 +177,7 @@ namespace Bundesliga.DataServer.SqlServer.Repositories.DbContextSqlServer
                             bool needsUpdate = false;
                             
                             // Only update scores if they have changed
-                            if ((dbMatch.HeimTore == "-" || dbMatch.GastTore == "-") || // Match wasn't played before
-                                dbMatch.HeimTore != updatedMatch.HeimTore || 
+                            if (dbMatch.HeimTore != updatedMatch.HeimTore || 
                                 dbMatch.GastTore != updatedMatch.GastTore)
                             {
                                 dbMatch.HeimTore = updatedMatch.HeimTore;
