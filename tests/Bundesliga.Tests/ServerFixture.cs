@@ -37,7 +37,6 @@ public sealed class ServerFixture : IAsyncLifetime
             "--DatabaseProvider=Sqlite", $"--ConnectionStrings:Bundesliga=Data Source={_databasePath}");
         _server.BeginOutputReadLine();
 
-        AppContext.SetSwitch("System.Net.Http.SocketsHttpHandler.Http2UnencryptedSupport", true);
         _channel = GrpcChannel.ForAddress("http://localhost:5000");
         Client = new BundesligaProtoService.BundesligaProtoServiceClient(_channel);
 
