@@ -78,6 +78,8 @@ namespace Bundesliga.GrpcClient.Https
 					do
 					{
 						inputText = System.Console.ReadLine();
+						// Input that has ended ends the program, as -1 does.
+						if (inputText == null) return;
 						// Empty input and text that is not a number are skipped silently, and the
 						// prompt is not repeated.
 						if (!string.IsNullOrEmpty(inputText))
@@ -106,6 +108,7 @@ namespace Bundesliga.GrpcClient.Https
 					do
 					{
 						inputText = System.Console.ReadLine();
+						if (inputText == null) return;
 					}
 					while (!int.TryParse(inputText, out saisonSpieltag));
 

@@ -63,10 +63,18 @@ public sealed class ServerFixture : IAsyncLifetime
         using var client = Start(ProgramPath("004_BundesligaGrpcClientHttps", "Bundesliga.GrpcClient.Https"), args);
         await client.StandardInput.WriteAsync(input);
         client.StandardInput.Close();
-        string output = await client.StandardOutput.ReadToEndAsync();
+        var output = client.StandardOutput.ReadToEndAsync();
         using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(60));
-        await client.WaitForExitAsync(timeout.Token);
-        return output;
+        try
+        {
+            await client.WaitForExitAsync(timeout.Token);
+        }
+        finally
+        {
+            if (!client.HasExited)
+                client.Kill();
+        }
+        return await output;
     }
 
     public async Task DisposeAsync()

@@ -202,13 +202,12 @@ namespace Bundesliga.DataServer.SqlServer.Services
               return -1;
             }
 
-            // Matches on the same matchday with the same score never return 0.
             if (x.SpieltagNavigation.Nummer > y.SpieltagNavigation.Nummer)
             {
               return -1;
             }
 
-            return 1;
+            return x.SpieltagNavigation.Nummer < y.SpieltagNavigation.Nummer ? 1 : 0;
           }
 
           return -1;
@@ -248,7 +247,7 @@ namespace Bundesliga.DataServer.SqlServer.Services
               return -1;
             }
 
-            return 1;
+            return x.SpieltagNavigation.Nummer < y.SpieltagNavigation.Nummer ? 1 : 0;
           }
 
           return 1;
