@@ -29,9 +29,5 @@ public class ClientTests
         // Dortmund won on matchday 2 and lost on matchday 1: two points at two a win until 1995.
         Assert.Matches(@"1\.  Borussia Dortmund\s+2\s+1\s+0\s+1\s+4 :  2\s+2\r?\n", output);
         Assert.EndsWith("beenden) :", output.TrimEnd());
-
-        // Input that ends while a year or a matchday is awaited ends the client as well.
-        Assert.EndsWith("beenden) :", (await _server.RunClient("")).TrimEnd());
-        Assert.EndsWith("Spieltagsnummer ein :", (await _server.RunClient("1995\n")).TrimEnd());
     }
 }

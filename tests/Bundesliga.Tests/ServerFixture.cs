@@ -63,18 +63,10 @@ public sealed class ServerFixture : IAsyncLifetime
         using var client = Start(ProgramPath("004_BundesligaGrpcClientHttps", "Bundesliga.GrpcClient.Https"), args);
         await client.StandardInput.WriteAsync(input);
         client.StandardInput.Close();
-        var output = client.StandardOutput.ReadToEndAsync();
+        string output = await client.StandardOutput.ReadToEndAsync();
         using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(60));
-        try
-        {
-            await client.WaitForExitAsync(timeout.Token);
-        }
-        finally
-        {
-            if (!client.HasExited)
-                client.Kill();
-        }
-        return await output;
+        await client.WaitForExitAsync(timeout.Token);
+        return output;
     }
 
     public async Task DisposeAsync()
