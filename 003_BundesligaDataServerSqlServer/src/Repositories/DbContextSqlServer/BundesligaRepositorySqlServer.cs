@@ -49,16 +49,16 @@ namespace Bundesliga.DataServer.SqlServer.Repositories.DbContextSqlServer
             int result = 0;
             // Match days and matches are loaded so they are tracked and removed together with the
             // season in one SaveChangesAsync.
-            Saison? m = await _bundesligaDbContext.Saison.Include(s => s.Spieltage).ThenInclude(spieltag => spieltag.Spiele).SingleOrDefaultAsync(saison => saison.Id == saisonId);
-            if (m != null)
+            Saison? dbSaison = await _bundesligaDbContext.Saison.Include(s => s.Spieltage).ThenInclude(spieltag => spieltag.Spiele).SingleOrDefaultAsync(saison => saison.Id == saisonId);
+            if (dbSaison != null)
             {
-                using (IDbContextTransaction transsction = _bundesligaDbContext.Database.BeginTransaction())
+                using (IDbContextTransaction transaction = _bundesligaDbContext.Database.BeginTransaction())
                 {
                     try
                     {
-                        _bundesligaDbContext.Remove(m);
+                        _bundesligaDbContext.Remove(dbSaison);
                         result = await _bundesligaDbContext.SaveChangesAsync();
-                        await transsction.CommitAsync();
+                        await transaction.CommitAsync();
                     }
                     catch (Exception ex)
                     {
@@ -73,13 +73,13 @@ namespace Bundesliga.DataServer.SqlServer.Repositories.DbContextSqlServer
         }
 
         public async Task<Saison?> GetSaisonByEndYear(int endYear) => 
-            await _bundesligaDbContext.Saison.Include(s => s.Spieltage).ThenInclude(saison => saison.Spiele).SingleOrDefaultAsync(saison => saison.EndYear == endYear);
+            await _bundesligaDbContext.Saison.Include(s => s.Spieltage).ThenInclude(spieltag => spieltag.Spiele).SingleOrDefaultAsync(saison => saison.EndYear == endYear);
 
         public async Task<Saison?> GetMaxSaison()
         {
             // MaxAsync on an empty Saison table throws instead of returning a default.
-            int id = await _bundesligaDbContext.Saison.MaxAsync(x => x.EndYear);
-            return await GetSaisonByEndYear(id);
+            int maxEndYear = await _bundesligaDbContext.Saison.MaxAsync(x => x.EndYear);
+            return await GetSaisonByEndYear(maxEndYear);
         }
 
         public async Task<int> GetMaxSaisonEndYear() => await _bundesligaDbContext.Saison.MaxAsync(x => x.EndYear);
@@ -134,8 +134,8 @@ namespace Bundesliga.DataServer.SqlServer.Repositories.DbContextSqlServer
                 {
                     // The pairing of HeimVerein and GastVerein is the match key across sources,
                     // since stored and incoming matches do not share ids.
-                    Spiel current = currentCompleted.Single(x => x.HeimVerein == updatedMatch.HeimVerein && x.GastVerein == updatedMatch.GastVerein);
-                    return !current.HeimTore.Equals(updatedMatch.HeimTore) || !current.GastTore.Equals(updatedMatch.GastTore);
+                    Spiel currentMatch = currentCompleted.Single(x => x.HeimVerein == updatedMatch.HeimVerein && x.GastVerein == updatedMatch.GastVerein);
+                    return !currentMatch.HeimTore.Equals(updatedMatch.HeimTore) || !currentMatch.GastTore.Equals(updatedMatch.GastTore);
                 }));
             }
             return (await Task.WhenAll(results)).Any(x => x);
