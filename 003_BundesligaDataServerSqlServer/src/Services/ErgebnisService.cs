@@ -84,7 +84,7 @@ namespace Bundesliga.DataServer.SqlServer.Services
           }
           else
           {
-            tabrow.Rang = string.Format ($"{i + 1}.");
+            tabrow.Rang = $"{i + 1}.";
           }
         }
         else if (spielFokus == SpielFokus.Heim)
@@ -95,7 +95,7 @@ namespace Bundesliga.DataServer.SqlServer.Services
           }
           else
           {
-            tabrow.Rang = string.Format ($"{i + 1}.");
+            tabrow.Rang = $"{i + 1}.";
           }
         }
         else if (spielFokus == SpielFokus.Gast)
@@ -106,7 +106,7 @@ namespace Bundesliga.DataServer.SqlServer.Services
           }
           else
           {
-            tabrow.Rang = string.Format ($"{i + 1}.");
+            tabrow.Rang = $"{i + 1}.";
           }
         }
       }
