@@ -25,13 +25,13 @@ public class BundesligaService
 
     public override async Task<Bundesligaproto.VereinResponse> GetVerein(Bundesligaproto.VereinRequest request, ServerCallContext context)
     {
-        Verein? Verein = await _repo.GetClub(request.Id);
-        if (Verein == null)
+        Verein? verein = await _repo.GetClub(request.Id);
+        if (verein == null)
         {
             // A missing club reaches the client as gRPC NotFound rather than as an empty response.
             throw new RpcException(new Status(StatusCode.NotFound, $"Verein {request.Id} nicht gefunden"));
         }
-        return new Bundesligaproto.VereinResponse { Id = request.Id, Name = Verein.Name};
+        return new Bundesligaproto.VereinResponse { Id = request.Id, Name = verein.Name};
     }
 
     public override async Task  GetAlleVereine(Bundesligaproto.AlleVereineRequest request, IServerStreamWriter<Bundesligaproto.AlleVereineResponse> responseStream, ServerCallContext context)
@@ -51,13 +51,12 @@ public class BundesligaService
 
     public override async Task<Bundesligaproto.GetSpieltagMitTabelleResponse> GetSpieltagMitTabelle(Bundesligaproto.GetSpieltagMitTabelleRequest request, ServerCallContext context)
     {
-        Saison? saison1 = await _repo.GetSaisonByEndYear(request.Saisonendyear);
-        if(saison1 == null)
+        Saison? saison = await _repo.GetSaisonByEndYear(request.Saisonendyear);
+        if(saison == null)
         {
             // Shows the season as start/end year, e.g. Saisonendyear 2024 gives "2023/2024".
             throw new RpcException(new Status(StatusCode.NotFound, $"Saison {request.Saisonendyear-1 }/{request.Saisonendyear} nicht gefunden"));
         }
-        Saison saison = saison1;
 
         var vereinequery = await _repo.GetAllClubs();
         // Keyed by club Id; a duplicate Id makes ToDictionary throw.
@@ -125,9 +124,9 @@ public class BundesligaService
     {
         int saisonEndJahr = await _repo.GetMaxSaisonEndYear();
 
-        return await Task.FromResult(new Bundesligaproto.MaxSaisonEndyearResponse
+        return new Bundesligaproto.MaxSaisonEndyearResponse
         {
             Saisonendyear = saisonEndJahr
-        });
+        };
     }
 }
