@@ -26,8 +26,7 @@ namespace Bundesliga.Windows.App
 
         protected override Window CreateShell()
         {
-            var container = Container.Resolve<MainWindow>();
-            return container;
+            return Container.Resolve<MainWindow>();
         }
 
         /// <summary>
@@ -55,12 +54,12 @@ namespace Bundesliga.Windows.App
         protected override IModuleCatalog CreateModuleCatalog()
         {
             // Modules are discovered by scanning the current directory for module assemblies.
-            return new DirectoryModuleCatalog { ModulePath = $@".\." };
+            return new DirectoryModuleCatalog { ModulePath = @".\." };
         }
 
         protected override void OnExit(ExitEventArgs e)
         {
-            Container.Resolve<ILog>().Info($"Sauspiel Monitor App beendet");
+            Container.Resolve<ILog>().Info("Sauspiel Monitor App beendet");
             base.OnExit(e);
         }
     }

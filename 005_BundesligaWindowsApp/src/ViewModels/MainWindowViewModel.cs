@@ -42,7 +42,7 @@ namespace Bundesliga.Windows.App.ViewModels
                 {
                     // Showing sets ZIndex 1 to lift the spinner above content; hiding sets it back
                     // to 0.
-                    LoadingSpinnerZIndex = args.ShowLoadingSpinner == true ? 1 : 0;
+                    LoadingSpinnerZIndex = args.ShowLoadingSpinner ? 1 : 0;
                     IsLoadingSpinnerVisible = args.ShowLoadingSpinner;
                 });
             });
